@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class EnemySpawner : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}
