@@ -69,8 +69,8 @@ public class WaveManager : MonoBehaviour
             
             Debug.Log($"[Wave] {wave.waveName} зачищена");
 
-            // Если это босс-волна — показываем победу
-            if (wave.isBossWave)
+            // Если это босс-волна или последняя — показываем победу
+            if (wave.isBossWave || i == waves.Length - 1)
             {
                 // A boss wave ends the game at once, so any waves after it never run.
                 yield return new WaitForSeconds(delayBeforeWin);
