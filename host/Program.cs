@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text;
@@ -15,6 +16,7 @@ using Object = UnityEngine.Object;
 /// </summary>
 public static class Program
 {
+    const float FrameTime = 1f / 60f;
     const string Usage = "commands: move X Y | attack | click LABEL | wait S";
     static bool quit;
 
@@ -39,7 +41,7 @@ public static class Program
         Time.timeScale = 1f;
         Input.Hold(0f, 0f);
         SceneManager.LoadScene("MainMenu");
-        Engine.Frame(1f / 60f);
+        Engine.Frame(FrameTime);
         return Screen();
     }
 
@@ -63,7 +65,7 @@ public static class Program
                     Input.Press(KeyCode.Space);
                     break;
                 case "click":
-                    Button button = Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.enabled && b.name == words[1]);
+                    Button button = Buttons().FirstOrDefault(b => b.name == words[1]);
                     if (button == null) return $"no button {words[1]} on screen";
                     button.onClick();
                     break;
@@ -79,7 +81,7 @@ public static class Program
             return Usage;
         }
         for (int i = 0; i < frames && !quit; i++)
-            Engine.Frame(1f / 60f);
+            Engine.Frame(FrameTime);
         return quit ? "quit" : Screen();
     }
 
@@ -110,10 +112,13 @@ public static class Program
         foreach (TextMeshProUGUI text in Object.FindObjectsOfType<TextMeshProUGUI>().Where(t => t.text != ""))
             screen.Append(" | ").Append(text.text);
         screen.Append(" | buttons:");
-        foreach (Button button in Object.FindObjectsOfType<Button>().Where(b => b.enabled))
+        foreach (Button button in Buttons())
             screen.Append(' ').Append(button.name);
         return screen.ToString();
     }
+
+    /// <summary>The buttons on screen that can be clicked.</summary>
+    static IEnumerable<Button> Buttons() => Object.FindObjectsOfType<Button>().Where(b => b.enabled);
 
     static float Number(string text) => float.Parse(text, CultureInfo.InvariantCulture);
     static string F(float value) => value.ToString("0.00", CultureInfo.InvariantCulture);

@@ -84,8 +84,12 @@ public static class Scenes
         var waves = new GameObject("WaveManager").AddComponent<WaveManager>();
         waves.musicSource = waves.gameObject.AddComponent<AudioSource>();
         waves.defaultMusic = new AudioClip { name = "music" };
-        GameObject chaser = Enemy("Chaser", 1f);
-        GameObject boss = Enemy("Boss", 2f);
+        var cookie = new GameObject("Cookie") { isPrefab = true };
+        cookie.AddComponent<CircleCollider2D>().isTrigger = true;
+        cookie.AddComponent<HealthPickup>().pickupSound = new AudioClip { name = "crunch" };
+        cookie.AddComponent<SpriteRenderer>();
+        GameObject chaser = Enemy("Chaser", 1f, cookie);
+        GameObject boss = Enemy("Boss", 2f, cookie);
         boss.GetComponent<EnemyHealth>().maxHealth = 100f;
         boss.GetComponent<ChaserEnemy>().damage = 20f;
         boss.GetComponent<KnockbackReceiver>().knockbackResistance = 0.5f;
@@ -107,8 +111,8 @@ public static class Scenes
         fade.fadePanel.color = Color.black;
     }
 
-    /// <summary>A chaser prefab on the enemy layer that drops a cookie prefab; size scales its body.</summary>
-    static GameObject Enemy(string name, float size)
+    /// <summary>A chaser prefab on the enemy layer that drops the cookie prefab; size scales its body.</summary>
+    static GameObject Enemy(string name, float size, GameObject cookie)
     {
         var enemy = new GameObject(name) { isPrefab = true, layer = EnemyLayer };
         enemy.AddComponent<Rigidbody2D>().mass = size;
@@ -121,11 +125,6 @@ public static class Scenes
         GameObject visual = Child(enemy, "Visual");
         visual.transform.localScale = Vector3.one * size;
         visual.AddComponent<SpriteRenderer>();
-
-        var cookie = new GameObject("Cookie") { isPrefab = true };
-        cookie.AddComponent<CircleCollider2D>().isTrigger = true;
-        cookie.AddComponent<HealthPickup>().pickupSound = new AudioClip { name = "crunch" };
-        cookie.AddComponent<SpriteRenderer>();
         enemy.AddComponent<DropOnDeath>().pickupPrefab = cookie;
         return enemy;
     }

@@ -29,7 +29,8 @@ namespace UnityEngine
         public static void Frame(float seconds)
         {
             SceneManager.LoadPending();
-            now += seconds * Time.timeScale;
+            float step = seconds * Time.timeScale;
+            now += step;
             Time.deltaTime = Time.fixedDeltaTime;
             while (fixedNow + Time.fixedDeltaTime <= now + 1e-6)
             {
@@ -39,7 +40,7 @@ namespace UnityEngine
                 Physics2D.Simulate(Time.fixedDeltaTime);
             }
             Time.time = (float)now;
-            Time.deltaTime = seconds * Time.timeScale;
+            Time.deltaTime = step;
             Each("Update");
             foreach (Coroutine coroutine in coroutines.ToArray())
                 coroutine.Resume();
@@ -58,7 +59,7 @@ namespace UnityEngine
         // Start goes once to each enabled script of an active object before its first call.
         static void Each(string message)
         {
-            MonoBehaviour[] scripts = Live().SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(m => m.enabled).ToArray();
+            MonoBehaviour[] scripts = Object.FindObjectsOfType<MonoBehaviour>().Where(m => m.enabled).ToArray();
             foreach (MonoBehaviour script in scripts)
                 if (!script.started)
                 {

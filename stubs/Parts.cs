@@ -10,8 +10,7 @@ namespace UnityEngine
     {
         public float orthographicSize = 5f, aspect = 16f / 9f;
 
-        public static Camera main => Engine.Live().Where(g => g.CompareTag("MainCamera"))
-            .Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
+        public static Camera main => FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
     }
 
     public class Animator : Behaviour

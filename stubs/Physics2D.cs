@@ -56,13 +56,12 @@ namespace UnityEngine
         /// </summary>
         public static void Simulate(float step)
         {
-            GameObject[] live = Engine.Live().ToArray();
-            foreach (Rigidbody2D body in live.SelectMany(g => g.components.OfType<Rigidbody2D>()))
+            foreach (Rigidbody2D body in Object.FindObjectsOfType<Rigidbody2D>())
             {
                 body.linearVelocity += gravity * (body.gravityScale * step);
                 body.position += body.linearVelocity * step;
             }
-            Collider2D[] colliders = live.SelectMany(g => g.components.OfType<Collider2D>()).Where(c => c.enabled).ToArray();
+            Collider2D[] colliders = Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled).ToArray();
             var overlaps = new List<(Collider2D a, Collider2D b)>();
             for (int i = 0; i < colliders.Length; i++)
                 for (int j = i + 1; j < colliders.Length; j++)

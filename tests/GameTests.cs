@@ -19,6 +19,14 @@ public class GameTests : Play
         return manager;
     }
 
+    /// <summary>Kills the enemies left and sees the win scene load delayBeforeWin (2 s) later.</summary>
+    static void KillAllAndWin()
+    {
+        KillAll();
+        Assert.StartsWith("SampleScene", Run("wait 1.9"));
+        Assert.StartsWith("win", Run("wait 0.2"));
+    }
+
     static WaveData Chasers(int count) => new WaveData { enemyPrefabs = new[] { Chaser }, enemyCount = count };
 
     [Fact]
@@ -81,9 +89,7 @@ public class GameTests : Play
         Assert.Same(waves.waves[2].waveMusic, waves.musicSource.clip);
         Run("wait 2");
         Assert.Equal(1, waves.EnemiesAlive);
-        KillAll();
-        Assert.StartsWith("SampleScene", Run("wait 1.9"));
-        Assert.StartsWith("win", Run("wait 0.2"));
+        KillAllAndWin();
     }
 
     [Fact]
@@ -94,10 +100,8 @@ public class GameTests : Play
         WaveManager waves = Replace(boss, Chasers(1));
         Run("wait 0.1");
         Assert.Equal(1, waves.EnemiesAlive);
-        KillAll();
-        Run("wait 1.9");
+        KillAllAndWin();
         Assert.Equal(0, waves.EnemiesAlive);
-        Assert.StartsWith("win", Run("wait 0.2"));
     }
 
     [Fact]
@@ -112,9 +116,7 @@ public class GameTests : Play
         Run("wait 0.2");
         Assert.Equal((2, 1), (waves.CurrentWaveNumber, waves.EnemiesAlive));
         Run("wait 1.1");
-        KillAll();
-        Assert.StartsWith("SampleScene", Run("wait 1.9"));
-        Assert.StartsWith("win", Run("wait 0.2"));
+        KillAllAndWin();
     }
 
     [Fact]
