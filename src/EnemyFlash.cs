@@ -8,7 +8,7 @@ using System.Collections;
 public class EnemyFlash : MonoBehaviour
 {
     [Header("Настройки")]
-    public Color flashColor = Color.white;
+    public Color flashColor = Color.red;
     public float flashDuration = 0.1f;
 
     private SpriteRenderer[] renderers;

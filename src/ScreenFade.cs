@@ -22,8 +22,8 @@ public class ScreenFade : MonoBehaviour
             return;
         }
 
-        // В начале игры экран чёрный (альфа=1)
-        SetAlpha(1f);
+        // В начале игры экран чёрный (альфа=1), если он будет открываться; иначе сразу прозрачный
+        SetAlpha(fadeInOnStart ? 1f : 0f);
 
         if (fadeInOnStart)
             StartCoroutine(FadeInRoutine());

@@ -36,7 +36,7 @@ public class EnemyTests : Play
 
         Run("attack", "wait 0.2");
         boss.GetComponentInChildren<SpriteRenderer>().GetPropertyBlock(block);
-        Assert.Equal(Color.white, block.GetColor(Shader.PropertyToID("_Color")));
+        Assert.Equal(Color.red, block.GetColor(Shader.PropertyToID("_Color")));
         Run("wait 0.15");
         boss.GetComponentInChildren<SpriteRenderer>().GetPropertyBlock(block);
         Assert.True(block.isEmpty);

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -145,5 +146,12 @@ public class GameTests : Play
         Assert.InRange(fade.fadePanel.color.a, 0.4f, 0.6f);
         Run("wait 0.3");
         Assert.Equal(1f, fade.fadePanel.color.a);
+
+        var clear = new GameObject("ClearFade").AddComponent<ScreenFade>();
+        clear.fadeInOnStart = false;
+        clear.fadePanel = new GameObject("ClearPanel").AddComponent<Image>();
+        clear.fadePanel.color = Color.black;
+        Run("wait 0.05");
+        Assert.Equal(0f, clear.fadePanel.color.a);
     }
 }
