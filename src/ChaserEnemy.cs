@@ -64,10 +64,9 @@ public class ChaserEnemy : MonoBehaviour
         Vector2 direction = (Vector2)player.position - rb.position;
         FlipTo(direction.x);                                    // ← разворот по направлению X
 
-        Vector2 normalized = direction.normalized;
         // If the enemy sits exactly on the player, the direction normalizes to zero and the enemy
         // stops.
-        rb.linearVelocity = normalized * moveSpeed;
+        rb.linearVelocity = direction.normalized * moveSpeed;
     }
 
     private void OnCollisionStay2D(Collision2D col)
