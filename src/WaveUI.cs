@@ -21,8 +21,8 @@ public class WaveUI : MonoBehaviour
         {
             // The warning follows the wave position, not isBossWave. It shows only while the last
             // wave is current.
-            bool isBossWave = waveManager.CurrentWaveNumber == waveManager.TotalWaves;
-            bossWarningText.gameObject.SetActive(isBossWave);
+            bool isLastWave = waveManager.CurrentWaveNumber == waveManager.TotalWaves;
+            bossWarningText.gameObject.SetActive(isLastWave);
         }
     }
 }
